@@ -1,0 +1,7 @@
+namespace CCGKit
+{
+    public class CardDisadvantageStates
+    {
+        public bool canCounterAttack = true;
+    }
+}

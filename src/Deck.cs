@@ -1,0 +1,9 @@
+using System;
+
+namespace DeckConstruction
+{
+    [Serializable]
+    public class Deck
+    {
+    }
+}

@@ -1,0 +1,9 @@
+public enum DecksLeague
+{
+    Trial,
+    Bronze,
+    Silver,
+    Gold,
+    Pink,
+    Diamond
+}

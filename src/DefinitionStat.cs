@@ -1,0 +1,11 @@
+using System;
+
+namespace CCGKit
+{
+    [Serializable]
+    public class DefinitionStat
+    {
+        public string name;
+        public int maxValue;
+    }
+}

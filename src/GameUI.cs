@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CCGKit
+{
+    public class GameUI : MonoBehaviour
+    {
+    }
+}

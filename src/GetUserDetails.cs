@@ -1,0 +1,6 @@
+namespace TCGServerClasses
+{
+    public class GetUserDetails
+    {
+    }
+}

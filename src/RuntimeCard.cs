@@ -1,0 +1,9 @@
+namespace CCGKit
+{
+    public class RuntimeCard
+    {
+        public CardDisadvantageStates cardDisadvantageStates = new CardDisadvantageStates();
+        public int Attack;
+        public int Life;
+    }
+}

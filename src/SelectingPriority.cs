@@ -1,0 +1,7 @@
+namespace CCGKit
+{
+    public enum SelectingPriority
+    {
+        None
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class StormVFXTerrainDemoCamera
+{
+    Vector3 velocity;
+}
