@@ -306,8 +306,8 @@ public class DamageEffectController : MonoBehaviour
     public void waitforbothSide2(GameObject parent, GameObject target, GameObject VFX, int value, bool incressValue, bool effectBoth, int attackValue = 0)
     {
         print("..............................................wait for both side2222");
-        // Any null parent or target is logged here. The code below still dereferences them, and a
-        // failure inside the try block is caught.
+        // Any null parent or target is logged here. The code below still dereferences the parent,
+        // and a failure inside the try block is caught; a null target plays without a hit.
         DemoHumanPlayer human = FindObjectOfType<DemoHumanPlayer>();
         BoardCreature attacker = parent.GetComponent<BoardCreature>();
         if (parent != null)
@@ -369,7 +369,7 @@ public class DamageEffectController : MonoBehaviour
             }
             GameUI firegui = FindObjectOfType<GameUI>();
             VfxHandlerScript.Instance.abilityAttackerpos = parent.transform;
-            VfxHandlerScript.Instance.abilityDefenderpos = target.transform;
+            VfxHandlerScript.Instance.abilityDefenderpos = target != null ? target.transform : null;
             GameObject Pvfx = VfxHandlerScript.Instance.cardTypeVfxList[parent.GetComponent<BoardCreature>().Cardtypeint].VfxProjectileMotion;
             StartCoroutine(VfxHitDefence2(VFX, Pvfx, target, parent, value, incressValue, effectBoth, attackValue));
         }

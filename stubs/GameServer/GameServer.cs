@@ -241,11 +241,12 @@ namespace GameServerStub
 
         // Host calls for the start and the tests.
 
-        public void SignInOnOtherDevice(string walletAddress)
+        /// <summary>Returns that session's token.</summary>
+        public string SignInOnOtherDevice(string walletAddress)
         {
             lock (gate)
             {
-                SignIn(GetUser(walletAddress), "other-device");
+                return SignIn(GetUser(walletAddress), "other-device");
             }
         }
 
