@@ -17,9 +17,10 @@ public class CameraShake : MonoBehaviour
     private IEnumerator Shake(Transform target)
     {
         Vector3 original = target.localPosition;
-        for (float end = Time.time + duration; Time.time < end && target != null; magnitude = -magnitude)
+        float offset = magnitude;
+        for (float end = Time.time + duration; Time.time < end && target != null; offset = -offset)
         {
-            target.localPosition = original + new Vector3(magnitude, magnitude, 0f);
+            target.localPosition = original + new Vector3(offset, offset, 0f);
             yield return null;
         }
         if (target != null)
