@@ -53,7 +53,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public float distance;
-        public Collider collider;
     }
 
     public static class Physics
@@ -88,7 +87,7 @@ namespace UnityEngine
                 if (near <= far && (!found || near < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + direction * near, distance = near, collider = box };
+                    hitInfo = new RaycastHit { point = origin + direction * near, distance = near };
                 }
             }
             return found;
@@ -107,7 +106,7 @@ namespace UnityEngine
         public float time { get; set; }
         public bool isPlaying { get; private set; }
         public bool useAutoRandomSeed { get; set; } = true;
-        public MainModule main { get; private set; } = new MainModule();
+        public MainModule main { get; } = new MainModule();
 
         public class MainModule
         {
@@ -147,11 +146,6 @@ namespace UnityEngine
                     system.time = 0f;
                 }
             }
-        }
-
-        internal override void ResetState()
-        {
-            main = new MainModule { useUnscaledTime = main.useUnscaledTime, simulationSpeed = main.simulationSpeed };
         }
     }
 

@@ -51,8 +51,6 @@ namespace UnityEngine.Networking
     {
         byte[] received = Array.Empty<byte>();
 
-        public byte[] data => received;
-
         public string text => Encoding.UTF8.GetString(received);
 
         internal void Receive(byte[] bytes)
@@ -67,7 +65,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class UnityWebRequest : IDisposable
@@ -123,7 +120,6 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var operation = new UnityWebRequestAsyncOperation();
-            operation.webRequest = this;
             var message = BuildMessage();
             Task.Run(() => Send(message, operation));
             return operation;

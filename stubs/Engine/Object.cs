@@ -106,13 +106,7 @@ namespace UnityEngine
         /// <summary>Copies the object, its children and components; the copy is named name + "(Clone)".</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            if (original is GameObject go)
-            {
-                return go.CloneUnder(parent) as T;
-            }
-            var component = (Component)(Object)original;
-            int index = component.gameObject.components.IndexOf(component);
-            return component.gameObject.CloneUnder(parent).components[index] as T;
+            return (original as GameObject).CloneUnder(parent) as T;
         }
 
         public static T FindObjectOfType<T>() where T : Object
