@@ -132,13 +132,7 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears time, input, prefs and pending work.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (go.transform.parent == null)
-                {
-                    Object.DestroyImmediate(go);
-                }
-            }
+            DestroyRoots(false);
             objects.Clear();
             coroutines.Clear();
             lock (waits)
@@ -197,13 +191,7 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (go.transform.parent == null && !go.dontDestroyOnLoad)
-                {
-                    Object.DestroyImmediate(go);
-                }
-            }
+            DestroyRoots(true);
             activeScene = pendingScene;
             pendingScene = null;
             foreach (AsyncOperation operation in sceneLoads)
@@ -211,6 +199,17 @@ namespace UnityEngine
                 operation.SetDone();
             }
             sceneLoads.Clear();
+        }
+
+        static void DestroyRoots(bool keepDontDestroyOnLoad)
+        {
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (go.transform.parent == null && !(keepDontDestroyOnLoad && go.dontDestroyOnLoad))
+                {
+                    Object.DestroyImmediate(go);
+                }
+            }
         }
 
         static void RunContinuations()

@@ -221,12 +221,10 @@ namespace UnityEngine
                     map[component] = clone;
                 }
             }
-            copy.active = false;
             foreach (Transform child in transform.children)
             {
                 child.gameObject.CopyTree(map).transform.SetParent(copy.transform, false);
             }
-            copy.active = active;
             return copy;
         }
 
