@@ -721,8 +721,6 @@ public class DamageEffectController : MonoBehaviour
         }
         yield return new WaitForSeconds(0.1f);
         Destroy(vfxInstance);
-        // When target is null, this empty object is what gets destroyed below.
-        vfxInstance2 = new GameObject();
         if (target != null)
         {
             vfxInstance2 = Instantiate(Vfx, target.transform);
@@ -730,6 +728,11 @@ public class DamageEffectController : MonoBehaviour
             sortingGroup2.sortingLayerName = SortingLayer.layers[4].name;
             sortingGroup2.sortingOrder = 5;
             vfxInstance2.transform.SetParent(VfxHandlerScript.Instance.defenderpos.parent.transform);
+        }
+        else
+        {
+            // When target is null, this empty object is what gets destroyed below.
+            vfxInstance2 = new GameObject();
         }
 
         yield return new WaitForSeconds(0.2f);
