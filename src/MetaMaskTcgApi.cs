@@ -86,7 +86,7 @@ public class MetaMaskTcgAPI : MonoBehaviour
 
     /// <summary>
     /// async void, so callers can neither await it nor catch its exceptions. A non-success
-    /// transport result does nothing and logs nothing.
+    /// transport result logs the request's error.
     /// </summary>
     public async void VerifyuserSignature(string signature,string nonce,string walletAddress)
     {
@@ -98,7 +98,7 @@ public class MetaMaskTcgAPI : MonoBehaviour
 
         Debug.Log("===> FormData v2/verify-signature : sending " + formData.data.Length + " bytes");
 
-        UnityWebRequest requestverify = UnityWebRequest.Post(UserRegisterationManager.currentAPI + "auth/v2/verify-signature", formData);
+        using UnityWebRequest requestverify = UnityWebRequest.Post(UserRegisterationManager.currentAPI + "auth/v2/verify-signature", formData);
         await requestverify.SendWebRequest();
 
         Debug.Log("===> Response v2/verify-signature : " + requestverify.responseCode);
@@ -130,6 +130,10 @@ public class MetaMaskTcgAPI : MonoBehaviour
                 walletpopup.SetActive(true);
             }
         }
+        else
+        {
+            Debug.LogError(requestverify.error);
+        }
     }
 
     /// <summary>
@@ -143,7 +147,7 @@ public class MetaMaskTcgAPI : MonoBehaviour
         formData.AddField("signature", signature);
         formData.AddField("deviceId", SystemInfo.deviceUniqueIdentifier);
 
-        UnityWebRequest requestverify = UnityWebRequest.Post(UserRegisterationManager.currentAPI + "auth/v2/verify-signature-destroy-devices", formData);
+        using UnityWebRequest requestverify = UnityWebRequest.Post(UserRegisterationManager.currentAPI + "auth/v2/verify-signature-destroy-devices", formData);
         await requestverify.SendWebRequest();
 
         if (requestverify.result == UnityWebRequest.Result.Success)
@@ -164,6 +168,10 @@ public class MetaMaskTcgAPI : MonoBehaviour
             {
                 Debug.LogError("something went wrong");
             }
+        }
+        else
+        {
+            Debug.LogError(requestverify.error);
         }
 
     }
@@ -198,7 +206,7 @@ public class MetaMaskTcgAPI : MonoBehaviour
         formData.AddField("walletAddress", walletAddress);
         formData.AddField("nonce", nonce);
         
-        UnityWebRequest savenounce =UnityWebRequest.Post(UserRegisterationManager.currentAPI+"auth/save-user-nonce", formData);
+        using UnityWebRequest savenounce =UnityWebRequest.Post(UserRegisterationManager.currentAPI+"auth/save-user-nonce", formData);
         
         savenounce.downloadHandler = new DownloadHandlerBuffer();
         yield return savenounce.SendWebRequest();
