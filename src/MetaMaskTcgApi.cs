@@ -217,12 +217,12 @@ public class MetaMaskTcgAPI : MonoBehaviour
         {
             // NullValueHandling.Ignore leaves fields at their defaults when the JSON value is
             // null; for example, User.new_login stays true.
-            var resulta = JsonConvert.DeserializeObject<NounCe>(savenounce.downloadHandler.text, new JsonSerializerSettings
+            var nonceResponse = JsonConvert.DeserializeObject<NonceResponse>(savenounce.downloadHandler.text, new JsonSerializerSettings
             {
                 NullValueHandling = NullValueHandling.Ignore
             });
             
-            if (resulta.success)
+            if (nonceResponse.success)
             {
                 // Short pause before verification; the nonce must already be saved when the verify
                 // request arrives.
@@ -252,20 +252,20 @@ public class MetaMaskTcgAPI : MonoBehaviour
 }
 
 [System.Serializable]
-public class Rew
+public class NonceData
 {
     public string nonce { get; set; }
 }
 [System.Serializable]
-public class NounCe
+public class NonceResponse
 {
     public bool success { get; set; }
-    public Rew data { get; set; }
+    public NonceData data { get; set; }
     public string msg { get; set; }
 }
 
 [System.Serializable]
-public class DatA
+public class WalletLoginData
 {
     public string token { get; set; }
     public string encryptedId { get; set; }
@@ -275,7 +275,7 @@ public class DatA
 public class Login
 {
     public bool success { get; set; }
-    public DatA data { get; set; }
+    public WalletLoginData data { get; set; }
     public string msg { get; set; }
 }
 
