@@ -86,7 +86,6 @@ public class DamageEffectController : MonoBehaviour
 
         VfxHandlerScript.Instance.cameraShake.cameraShakem(CreatureTransform.gameObject);
         TextMeshPro temp = null;
-        Vector3 removeText = Vector3.zero;
         foreach (var item in healthTextDamages)
         {
             // Being inactive in the hierarchy marks a pooled text as free. DisableText deactivates
@@ -95,9 +94,9 @@ public class DamageEffectController : MonoBehaviour
             {
                 // The text starts at zero scale. SetupAnimation then sets it to 5, so it never
                 // shows at a stale size.
-                item.transform.localScale = removeText;
+                item.transform.localScale = Vector3.zero;
                 temp = item;
-                if (DammageValue >= 40 && DammageValue < 100)
+                if (DammageValue >= minDamageValue && DammageValue < 100)
                 {
                     temp.enableWordWrapping = false;
                     temp.fontSize = 0.8f;
@@ -142,14 +141,13 @@ public class DamageEffectController : MonoBehaviour
 
             VfxHandlerScript.Instance.cameraShake.cameraShakem(CreatureTransform.gameObject);
             TextMeshPro temp = null;
-            Vector3 removeText = Vector3.zero;
             foreach (var item in healthTextDamages)
             {
                 if (!item.gameObject.activeInHierarchy && temp == null)
                 {
-                    item.transform.localScale = removeText;
+                    item.transform.localScale = Vector3.zero;
                     temp = item;
-                    if (DammageValue >= 40 && DammageValue < 100)
+                    if (DammageValue >= minDamageValue && DammageValue < 100)
                     {
                         temp.enableWordWrapping = false;
                         temp.fontSize = 0.8f;
@@ -195,15 +193,14 @@ public class DamageEffectController : MonoBehaviour
             VfxHandlerScript.Instance.cameraShake.cameraShakem(CreatureTransform.gameObject);
             TextMeshPro attacktxt = null;
             TextMeshPro healthTxt = null;
-            Vector3 removeText = Vector3.zero;
 
             foreach (var item in attackTextDamages)
             {
                 if (!item.gameObject.activeInHierarchy && attacktxt == null)
                 {
-                    item.transform.localScale = removeText;
+                    item.transform.localScale = Vector3.zero;
                     attacktxt = item;
-                    if (attackValue >= 40 && attackValue < 100)
+                    if (attackValue >= minDamageValue && attackValue < 100)
                     {
                         attacktxt.enableWordWrapping = false;
                         attacktxt.fontSize = 0.8f;
@@ -231,14 +228,13 @@ public class DamageEffectController : MonoBehaviour
                 }
             }
             {
-                Vector3 removeText2 = Vector3.zero;
                 foreach (var item in healthTextDamages)
                 {
                     if (!item.gameObject.activeInHierarchy && healthTxt == null)
                     {
-                        item.transform.localScale = removeText2;
+                        item.transform.localScale = Vector3.zero;
                         healthTxt = item;
-                        if (DammageValue >= 40 && DammageValue < 100)
+                        if (DammageValue >= minDamageValue && DammageValue < 100)
                         {
                             healthTxt.enableWordWrapping = false;
                             healthTxt.fontSize = 0.8f;
@@ -475,7 +471,7 @@ public class DamageEffectController : MonoBehaviour
     /// Fills positions with 10 points on a curve from attackerpos to defenderpos. The point at t =
     /// 0 is skipped, so the path starts one step out and its last point equals defenderpos.
     /// </summary>
-    private void MovefirePower(Vector3 defenderpos, Vector3 attackerpos)
+    private void SetProjectilePath(Vector3 defenderpos, Vector3 attackerpos)
     {
         // The flag flips on every call. Projectiles between cards in the same column therefore bow
         // alternately 2 units right and 2 units left, so an attack and its counter curve to
@@ -508,15 +504,15 @@ public class DamageEffectController : MonoBehaviour
         // not exceed the length of positions (10).
         for (int i = 1; i < SEGMENT_COUNT + 1; i++)
         {
-            float t = (float)i / (float)SEGMENT_COUNT;
-            positions[i - 1] = CalculateCubicBezierPoint(t, controlPoints[0], controlPoints[1], controlPoints[2]);
+            float t = (float)i / SEGMENT_COUNT;
+            positions[i - 1] = CalculateQuadraticBezierPoint(t, controlPoints[0], controlPoints[1], controlPoints[2]);
         }
     }
     /// <summary>
     /// Three-point curve with weights u², 2ut and t². At t = 0.5 the weights are 0.25, 0.5 and
     /// 0.25, so the result is the average of the ends pulled halfway toward the middle point.
     /// </summary>
-    private Vector3 CalculateCubicBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
+    private Vector3 CalculateQuadraticBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
     {
         float u = 1 - t;
         float tt = t * t;
@@ -574,11 +570,11 @@ public class DamageEffectController : MonoBehaviour
         sortingGroup.sortingOrder = 5;
         vfxInstance.transform.position = VfxHandlerScript.Instance.attackerpos.position;
         vfxInstance.transform.eulerAngles = VfxHandlerScript.Instance.attackerpos.localEulerAngles;
-        MovefirePower(VfxHandlerScript.Instance.defenderpos.position, VfxHandlerScript.Instance.attackerpos.position);
+        SetProjectilePath(VfxHandlerScript.Instance.defenderpos.position, VfxHandlerScript.Instance.attackerpos.position);
         // The tween runs for 0.4 seconds. Each of the ten steps below turns the projectile's first
         // child toward the next path point.
         vfxInstance.transform.DOPath(positions, 0.4f, PathType.Linear);
-        for (int x = 0; x < 10; x++)
+        for (int x = 0; x < SEGMENT_COUNT; x++)
         {
             vfxInstance.transform.GetChild(0).transform.LookAt(positions[x]);
             yield return new WaitForSeconds(0.01f);
@@ -611,9 +607,9 @@ public class DamageEffectController : MonoBehaviour
             SortingGroup sortingGroup3 = vfxInstance3.AddComponent(typeof(SortingGroup)) as SortingGroup;
             sortingGroup3.sortingLayerName = SortingLayer.layers[4].name;
             sortingGroup3.sortingOrder = 5;
-            MovefirePower(VfxHandlerScript.Instance.attackerpos.position, VfxHandlerScript.Instance.defenderpos.position);
+            SetProjectilePath(VfxHandlerScript.Instance.attackerpos.position, VfxHandlerScript.Instance.defenderpos.position);
             vfxInstance3.transform.DOPath(positions, 0.4f, PathType.Linear);
-            for (int x = 0; x < 10; x++)
+            for (int x = 0; x < SEGMENT_COUNT; x++)
             {
                 vfxInstance3.transform.GetChild(0).transform.LookAt(positions[x]);
                 yield return new WaitForSeconds(0.01f);
@@ -711,10 +707,10 @@ public class DamageEffectController : MonoBehaviour
         vfxInstance.transform.eulerAngles = parent.transform.localEulerAngles;
         if (target != null)
         {
-            MovefirePower(target.transform.position, parent.transform.position);
+            SetProjectilePath(target.transform.position, parent.transform.position);
         }
         vfxInstance.transform.DOPath(positions, 0.4f, PathType.Linear);
-        for (int x = 0; x < 10; x++)
+        for (int x = 0; x < SEGMENT_COUNT; x++)
         {
             vfxInstance.transform.GetChild(0).transform.LookAt(positions[x]);
             yield return new WaitForSeconds(0.01f);
@@ -739,12 +735,12 @@ public class DamageEffectController : MonoBehaviour
         Debug.Log("Damage Value in Defence=" + value);
         // The value is made non-negative, so the condition below always holds. Gain or loss is
         // carried by incressValue instead.
-        int ss = Mathf.Abs(value);
-        if (ss >= 0)
+        int absoluteValue = Mathf.Abs(value);
+        if (absoluteValue >= 0)
         {
             if (target != null)
             {
-                waitforDamageTxt2(target.transform, ss, incressValue, effectBoth, attackValue);
+                waitforDamageTxt2(target.transform, absoluteValue, incressValue, effectBoth, attackValue);
             }
             else
             {
