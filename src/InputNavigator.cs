@@ -85,11 +85,11 @@ public class InputNavigator : MonoBehaviour
             {
                 // Assumes a UserRegisterationManager exists in this scene, and that the same
                 // object also carries CountryCodeDropDown.
-                GameObject t = FindObjectOfType<UserRegisterationManager>().gameObject;
+                GameObject registrationObject = FindObjectOfType<UserRegisterationManager>().gameObject;
               
-                if (t.GetComponent<UserRegisterationManager>().SignUpPanalwithPhone.activeSelf)
+                if (registrationObject.GetComponent<UserRegisterationManager>().SignUpPanalwithPhone.activeSelf)
                 {
-                    if (t.GetComponent<CountryCodeDropDown>().CountryCodePanal.activeSelf)
+                    if (registrationObject.GetComponent<CountryCodeDropDown>().CountryCodePanal.activeSelf)
                     {
                         CountryCodeDropDown.instance.ClosePanal();
                     }
@@ -233,9 +233,9 @@ public class InputNavigator : MonoBehaviour
                 {
                     // When there is no text, the Image is hidden with alpha 0 and shown again with
                     // alpha 1 when selected.
-                    Color tmp = selectableObj[i].GetComponent<Image>().color;
-                    tmp.a = 0f;
-                    selectableObj[i].GetComponent<Image>().color = tmp;
+                    Color imageColor = selectableObj[i].GetComponent<Image>().color;
+                    imageColor.a = 0f;
+                    selectableObj[i].GetComponent<Image>().color = imageColor;
                 }
             }
            
@@ -291,9 +291,9 @@ public class InputNavigator : MonoBehaviour
             }
             else
             {
-                Color tmp2 = selectableObj[index].GetComponent<Image>().color;
-                tmp2.a = 1f;
-                selectableObj[index].GetComponent<Image>().color = tmp2;
+                Color imageColor = selectableObj[index].GetComponent<Image>().color;
+                imageColor.a = 1f;
+                selectableObj[index].GetComponent<Image>().color = imageColor;
             }
          }
     }
@@ -370,9 +370,9 @@ public class InputNavigator : MonoBehaviour
                 }
                 else
                 {
-                    Color tmp = selectableObj[i].GetComponent<Image>().color;
-                    tmp.a = 0f;
-                    selectableObj[i].GetComponent<Image>().color = tmp;
+                    Color imageColor = selectableObj[i].GetComponent<Image>().color;
+                    imageColor.a = 0f;
+                    selectableObj[i].GetComponent<Image>().color = imageColor;
                 }
            
             }

@@ -86,32 +86,32 @@ public class LeagueManager : MonoBehaviour
     /// </summary>
     public Sprite GetLeagueBadge(string leagueName)
     {
-        Sprite tmpSprite = null;
+        Sprite badge = null;
         if (leagueName.Contains("Trial"))
         {
-            tmpSprite = leagueBadgesList[0];
+            badge = leagueBadgesList[0];
         }
         else if (leagueName.Contains("Bronze"))
         {
-            tmpSprite = leagueBadgesList[1];
+            badge = leagueBadgesList[1];
         }
         else if (leagueName.Contains("Silver"))
         {
-            tmpSprite = leagueBadgesList[2];
+            badge = leagueBadgesList[2];
         }
         else if (leagueName.Contains("Gold"))
         {
-            tmpSprite = leagueBadgesList[3];
+            badge = leagueBadgesList[3];
         }
         else if (leagueName.Contains("Pink"))
         {
-            tmpSprite = leagueBadgesList[4];
+            badge = leagueBadgesList[4];
         }
         else if (leagueName.Contains("Diamond"))
         {
-            tmpSprite = leagueBadgesList[5];
+            badge = leagueBadgesList[5];
         }
-        return tmpSprite;
+        return badge;
     }
     public async void GetLatestSeason()
     {
@@ -119,8 +119,8 @@ public class LeagueManager : MonoBehaviour
         var result = await PlayerRepository.GetLatestSeason(UserRegisterationManager.currentAPI, PlayerPrefs.GetString("LoginToken"));
         if (!string.IsNullOrEmpty(result))
         {
-            SeasonResponse getLatestSeasonId = JsonUtility.FromJson<SeasonResponse>(result);
-            seasonIdResult = getLatestSeasonId.data.seasonId;
+            SeasonResponse latestSeason = JsonUtility.FromJson<SeasonResponse>(result);
+            seasonIdResult = latestSeason.data.seasonId;
         }
 
 
@@ -298,8 +298,8 @@ public class LeagueManager : MonoBehaviour
     {
         foreach (var data in gameLeagues)
         {
-            string tmpStr = getUserDetails.data.league_data.leagueName.Replace(" ", "");
-            if (data.name.ToString() == tmpStr)
+            string nameWithoutSpaces = getUserDetails.data.league_data.leagueName.Replace(" ", "");
+            if (data.name.ToString() == nameWithoutSpaces)
             {
                 return data;
             }
@@ -311,39 +311,39 @@ public class LeagueManager : MonoBehaviour
     /// </summary>
     public DecksLeague GetLeague(string leagueName)
     {
-        DecksLeague tmpSprite = DecksLeague.Trial;
+        DecksLeague decksLeague = DecksLeague.Trial;
         if (leagueName.Contains("Trial"))
         {
-            tmpSprite = DecksLeague.Trial;
+            decksLeague = DecksLeague.Trial;
         }
         else if (leagueName.Contains("Bronze"))
         {
-            tmpSprite = DecksLeague.Bronze;
+            decksLeague = DecksLeague.Bronze;
         }
         else if (leagueName.Contains("Silver"))
         {
-            tmpSprite = DecksLeague.Silver;
+            decksLeague = DecksLeague.Silver;
         }
         else if (leagueName.Contains("Gold"))
         {
-            tmpSprite = DecksLeague.Gold;
+            decksLeague = DecksLeague.Gold;
         }
         else if (leagueName.Contains("Pink"))
         {
-            tmpSprite = DecksLeague.Pink;
+            decksLeague = DecksLeague.Pink;
         }
         else if (leagueName.Contains("Diamond"))
         {
-            tmpSprite = DecksLeague.Diamond;
+            decksLeague = DecksLeague.Diamond;
         }
-        return tmpSprite;
+        return decksLeague;
     }
 
     /// <summary>
     /// Above 12299 there is no next league. Otherwise the result is the points still needed past
     /// this league's max, e.g. max 2999 with 2500 points gives "500". onChainUserdata must be set.
     /// </summary>
-    public string GetNextLeagueRemainingPoints(string tmpString)
+    public string GetNextLeagueRemainingPoints(string leagueName)
     {
         if (playerLeagueData.currentRatings > 12299)
         {
@@ -352,8 +352,8 @@ public class LeagueManager : MonoBehaviour
 
         foreach (GameLeague data in gameLeagues)
         {
-            string tmpStr = tmpString.Replace(" ", "");
-            if (data.name.ToString() == tmpStr)
+            string nameWithoutSpaces = leagueName.Replace(" ", "");
+            if (data.name.ToString() == nameWithoutSpaces)
             {
                 if (data.range.max < onChainUserdata.points)
                 {
